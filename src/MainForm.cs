@@ -909,6 +909,7 @@ namespace ESMon2026
                 if (versionForm == null || versionForm.IsDisposed)
                 {
                     versionForm = new VersionForm(iniFile, stat);
+                    versionForm.FormClosing += Vesion_FormClosing;
                     versionForm.Show();
                     versionForm.ActiveControl = null;
                 }
@@ -1663,11 +1664,11 @@ namespace ESMon2026
                                     RunningStop();
                                 }
                             }
-                        }
 
-                        if (int.TryParse(text.Substring(1, len - 2), out int numCheck))
-                        {
-                            RcvFlag[(int)id] = true;
+                            if (int.TryParse(text.Substring(1, len - 2), out int numCheck))
+                            {
+                                RcvFlag[(int)id] = true;
+                            }
                         }
                     }
 

@@ -175,7 +175,7 @@ namespace ESMon2026
         {
             if (mdl == CommForm.ModelType.DRC2000)
                 return 1;
-            else if (mdl == CommForm.ModelType.MCR2000)
+            else if (mdl == CommForm.ModelType.KCL2000AW)
                 return 2;
             else if (mdl == CommForm.ModelType.FLI2000A)
                 return 2;
@@ -200,7 +200,7 @@ namespace ESMon2026
         {
             if (mdl == CommForm.ModelType.DRC2000)
                 return 0;
-            else if (mdl == CommForm.ModelType.MCR2000)
+            else if (mdl == CommForm.ModelType.KCL2000AW)
             {
                 if (i == 0) return 0;
                 else if(i == 1) return 1;

@@ -233,6 +233,7 @@ namespace ESMon2026
 		{
 			Size sz = new Size(40, 14);
 			lab = "MaxBox" + i.ToString();
+			maxLblText[i] = lab;
 			tb.Name = lab;
 			tb.Size = sz;
 			tb.Location =  new Point(20 + i * 51, 28);
@@ -245,6 +246,7 @@ namespace ESMon2026
 		{
 			Size sz = new Size(40, 14);
 			lab = "MinBox" + i.ToString();
+			minLblText[i] = lab;
 			tb.Name = lab;
 			tb.Size = sz;
 			tb.Location =  new Point(20 + i * 51, 132);
@@ -594,7 +596,8 @@ namespace ESMon2026
 
 			if(s.Equals(c))
 			{
-				// Close leaves unapplied edits unsaved.
+				// Close leaves unapplied edits unsaved, except the limits of a box already left,
+				// which TextBox_LostFocus has checked and stored.
 				Close();
 			} else if(s.Equals(d))
 			{
