@@ -20,6 +20,7 @@ with CR (A1 raises alarm 1, C1 clears it, C clears all); each command received i
 import argparse
 import os
 import select
+import signal
 import sys
 import time
 import tty
@@ -121,6 +122,7 @@ def main():
         os.remove(args.link)
     os.symlink(os.ttyname(slave), args.link)
     ctl = Controller(args.model)
+    signal.signal(signal.SIGTERM, lambda *_: sys.exit(0))
     print("controller %s on %s (%s)" % (args.model, args.link, os.ttyname(slave)), flush=True)
 
     os.set_blocking(master, False)
