@@ -62,8 +62,7 @@ namespace ESMon2026
             this.logger = logger;
             if (secCnt++ % sec != 0) return;
 
-            TimeSpan ts = DateTime.Now - runStartTime;
-            string ss = Get_DateTime() + "," + string.Format("{0:D2}:{1:D2}:{2:D2}", (int)ts.TotalHours, ts.Minutes, ts.Seconds);
+            string ss = Get_DateTime() + "," + LogBuffer.Get_hms((int)(DateTime.Now - runStartTime).TotalSeconds);
             for (int n = 0; InfoDisp.Get_PrmID(md, n) != InfoDisp.RcvID.RcvIDNum; n++)
             {
                 int id = (int)InfoDisp.Get_PrmID(md, n);

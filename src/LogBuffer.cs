@@ -67,7 +67,10 @@ namespace ESMon2026
             return "経過時間 " + Get_hms(cnt);
         }
 
-        private static string Get_hms(int sec)
+        /// <summary>
+        /// Seconds as hh:mm:ss; hours go past 24.
+        /// </summary>
+        public static string Get_hms(int sec)
         {
             return string.Format("{0:D2}:{1:D2}:{2:D2}", sec / 3600, sec / 60 % 60, sec % 60);
         }
