@@ -35,8 +35,8 @@ namespace ESMon2026
 
  
 			// The date and time labels both come from this one string, so they always show the
-			// same instant.
-			string dt = System.DateTime.Now.ToString();
+			// same instant; its fixed format gives a ten-character date in every culture.
+			string dt = System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
 
 			System.Windows.Forms.Label Label2 = new System.Windows.Forms.Label();
 			Label2.Size = new System.Drawing.Size(180, 20);
@@ -44,8 +44,7 @@ namespace ESMon2026
 			Label2.Font = new System.Drawing.Font("MS Gothic", 10);
 			Label2.ForeColor = System.Drawing.Color.Black;
 			// Takes the first ten characters as the date and everything from index 11 on as the
-			// time, which assumes the current culture prints a ten-character date and a separator
-			// before the time.
+			// time.
 			Label2.Text = dt.Substring(0, 10);
 			this.Controls.Add( Label2 );
 

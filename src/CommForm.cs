@@ -116,6 +116,8 @@ namespace ESMon2026
 
 				myComb[i] = new System.Windows.Forms.ComboBox();
 				myComb[i].Location = new System.Drawing.Point( 120, 10 + i*30);
+				// Only listed items can be chosen: Apply reads SelectedIndex, never typed text.
+				myComb[i].DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 				myComb[i].Enabled = cmbEna;
 				this.Controls.Add( myComb[i] );
 				myComb[i].Items.Clear();

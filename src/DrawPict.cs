@@ -92,6 +92,7 @@ namespace ESMon2026
 			SolidBrush brs = new SolidBrush(this.BackColor);
 
 			e.Graphics.FillRectangle(brs, 0, 0, this.Size.Width, this.Size.Height);
+			brs.Dispose();
 		}
 
 		private void Draw_frame(Graphics g, int x1, int y1, int x2, int y2)
@@ -112,6 +113,7 @@ namespace ESMon2026
 			// throws.
 			funcDisScale[] func = { DisScale_KCL2000AW, DisScale_FLI2000A, DisScale_FLI2000H, DisScale_FLI2000T, DisScale_FLI2000HT, DisScale_LST2000, DisScale_NCB_NTB_PCC,DisScale_DRC2000};
 			func[n](cnt, iniFile, fnt, e.Graphics);
+			fnt.Dispose();
 		}
 		public delegate void funcDisScale(int cnt, IniFile iniFile, Font fnt, Graphics g);
 
@@ -602,6 +604,7 @@ namespace ESMon2026
 			SolidBrush brs = new SolidBrush(Color.White);
 
 			g.FillRectangle(brs, 0, 0, myGrap.Size.Width, myGrap.Size.Height);
+			brs.Dispose();
 		}
 
 		private void Draw_Axis(Graphics g)
@@ -626,6 +629,7 @@ namespace ESMon2026
 				g.DrawLine(p1, 0, y, myGrap.Size.Width, y);
 			}
 			Draw_frame(g, 0, 0, myGrap.Size.Width - 1, myGrap.Size.Height - 1);
+			p1.Dispose();
 		}
 
 		private void Draw_Grap(InfoDisp.RcvID id, CommForm.ModelType mdl, Graphics g)
@@ -727,7 +731,9 @@ namespace ESMon2026
 				y = h - (y1 - yo) * yp;
 				array[k++] = new PointF(x, y);
 			}
-			g.DrawLines(new Pen(InfoDisp.Get_LineColor(rid), 3), array);
+			Pen pen = new Pen(InfoDisp.Get_LineColor(rid), 3);
+			g.DrawLines(pen, array);
+			pen.Dispose();
 		}
 		private void tm_Tick(object sender, EventArgs e)
 		{

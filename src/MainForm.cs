@@ -625,7 +625,8 @@ namespace ESMon2026
             }
             try
             {
-                // This replaces logger without closing the previous writer.
+                // The previous writer is closed before it is replaced.
+                logger?.Close();
                 logger = new StreamWriter(openFileDialog.FileName, append: false, Encoding.GetEncoding("shift_jis"));
                 stat.Set_FileOpen(true);
                 fileWriter.Write_Label(logger, CommForm.GetModelType(iniFile.commFormInfo.Get_Unit()));
@@ -844,7 +845,7 @@ namespace ESMon2026
                     int my_Top = iniFile.settingFormInfo.Get_Top();
                     if (my_Left < 0 || my_Top < 0)
                     {
-                        StartPosition = FormStartPosition.CenterScreen;
+                        settingForm.StartPosition = FormStartPosition.CenterScreen;
                     }
                     else
                     {
@@ -919,7 +920,7 @@ namespace ESMon2026
                     int my_Top = iniFile.versionForInfo.Get_Top();
                     if (my_Left < 0 || my_Top < 0)
                     {
-                        StartPosition = FormStartPosition.CenterScreen;
+                        versionForm.StartPosition = FormStartPosition.CenterScreen;
                     }
                     else
                     {
@@ -1346,9 +1347,8 @@ namespace ESMon2026
 
             try
             {
-                // The loop ends only when Get_Msg finds no full message, or when a "PS-1" reset
-                // breaks out early. A break there leaves any later messages in RcvBuff until the
-                // next chunk arrives.
+                // The loop ends only when Get_Msg finds no full message; a "PS-1" reset goes on
+                // to the next message.
                 while (true)
                 {
                     text = Get_Msg();
@@ -1383,7 +1383,7 @@ namespace ESMon2026
 
                                     // Detect -1 → reset case
                                     if (wasMinusOne)
-                                        break; // already detected, do nothing
+                                        continue; // already detected, do nothing
 
                                     // text3 is still empty here because it is only filled further
                                     // down, so this compares against the segment shown before this
@@ -1392,7 +1392,7 @@ namespace ESMon2026
                                         drawPict.AddVerticalLine();
 
                                     wasMinusOne = true; // set flag
-                                    break;
+                                    continue;
                                 }
 
                                 // Any normal PS message re-arms the -1 detection, so the next -1
@@ -1417,7 +1417,7 @@ namespace ESMon2026
                                     // text becomes "M12,20,30".
                                     string right = "M" + split[1];
 
-                                    for (int i = 2; i < parts.Length; i++)
+                                    for (int i = 1; i < parts.Length; i++)
                                     {
                                         right += "," + parts[i];
                                     }
@@ -1765,9 +1765,10 @@ namespace ESMon2026
         }
 
         /// <summary>
-        /// Called about once a second by MySecTimer. It feeds the graph buffer, writes CSV rows and
-        /// clears the serial buffers. buffering becomes true only after the first successful
-        /// connect and stays set, so the graph keeps logging samples even while disconnected.
+        /// Called about once a second by MySecTimer. It feeds the graph buffer, writes CSV rows,
+        /// takes the waiting serial input and clears the output buffer. buffering becomes true only
+        /// after the first successful connect and stays set, so the graph keeps logging samples
+        /// even while disconnected.
         /// </summary>
         public void SecClck(object sender, EventArgs e)
         {
@@ -1816,9 +1817,9 @@ namespace ESMon2026
             // Keep UART clean
             if (serialPort1 != null && serialPort1.IsOpen)
             {
-                // Discarding the input here can drop bytes that arrived since the last
-                // DataReceived. Anything already copied into RcvBuff is unaffected.
-                serialPort1.DiscardInBuffer();
+                // Bytes that arrived since the last DataReceived are handed on as DataReceived
+                // does, not discarded.
+                BeginInvoke(new Delegate_RcvDataToText(RcvDataToText), serialPort1.ReadExisting());
                 serialPort1.DiscardOutBuffer();
             }
         }

@@ -140,6 +140,7 @@ namespace ESMon2026
 				gra.DrawLine(dashPen, 1, y, 91, y);
 			}
 			
+			dashPen.Dispose();
 			gra.Dispose();
 
 			grapBox.Image = (Image)img;

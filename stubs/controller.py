@@ -15,7 +15,9 @@ MainForm's code implies for the model given by --model (CommForm's model names):
 
 The measured values move a step each second toward their setpoints while running and back
 toward a resting value when stopped. Each line typed on standard input is sent as one message
-with CR (A1 raises alarm 1, C1 clears it, C clears all); each command received is printed.
+with CR (A1 raises alarm 1, C1 clears it, C clears all); several messages on one line, split by
+spaces, go in one write, as replies and data can reach the program together. Each command
+received is printed.
 """
 import argparse
 import os
@@ -153,7 +155,7 @@ def main():
                 if not line:
                     inputs.remove(sys.stdin)
                 elif line.strip():
-                    send(line.strip())
+                    send("\r".join(line.split()))
             if time.monotonic() >= next_tick:
                 next_tick += 1.0
                 for msg in ctl.tick():

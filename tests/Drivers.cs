@@ -37,13 +37,13 @@ namespace ESMon2026.Tests
 
         public static IniFile SavedIni() { return new IniFile(); }
 
-        /// <summary>Pumps messages and serial events until cond holds or ms pass.</summary>
-        public static bool Wait(Func<bool> cond, int ms = 6000)
+        /// <summary>Pumps messages, and serial events unless serial is false, until cond holds or ms pass.</summary>
+        public static bool Wait(Func<bool> cond, int ms = 6000, bool serial = true)
         {
             Stopwatch sw = Stopwatch.StartNew();
             while (true)
             {
-                SerialLauncher.Launcher.Raise_DataReceived();
+                if (serial) SerialLauncher.Launcher.Raise_DataReceived();
                 Application.DoEvents();
                 if (cond()) return true;
                 if (sw.ElapsedMilliseconds > ms) return false;
@@ -185,8 +185,8 @@ namespace ESMon2026.Tests
         }
 
         /// <summary>
-        /// Sends line until cond holds, at most three times: SecClck's DiscardInBuffer can drop a
-        /// message that arrives just before it.
+        /// Sends line until cond holds, at most three times: a streamed message in the same chunk
+        /// can overwrite the value before it is seen.
         /// </summary>
         public bool SendUntil(string line, Func<bool> cond)
         {

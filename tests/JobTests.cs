@@ -80,8 +80,10 @@ namespace ESMon2026.Tests
                 Assert.Equal(ctl.Port, combos[0].Text);
                 combos[1].SelectedItem = "9600";
                 combos[2].SelectedItem = DRC;
+                combos[1].Text = "57600";   // typed, not listed: only a listed rate can be chosen
                 comm.Controls.OfType<Button>().Single(b => b.Text == "適用").PerformClick();
                 App.Pump(100);
+                Assert.Equal("9600", combos[1].Text);
 
                 Assert.Equal("ESMon2026 [DRC-2000]  [" + ctl.Port + ":未接続]", app.Form.Text);
                 Assert.Contains(app.Form.Controls.OfType<Label>(), l => l.Visible && l.Text == "SAMPLE5");
@@ -122,6 +124,10 @@ namespace ESMon2026.Tests
             {
                 Assert.True(ctl.SendUntil("M2345", () => app.Readout(0, 1).Text == "23.45"));
                 Assert.True(ctl.SendUntil("U4567", () => app.Readout(1, 1).Text == "45.67"));
+
+                // Bytes still waiting when the once-a-second tick runs are read, not discarded.
+                ctl.Send("M2468");
+                Assert.True(App.Wait(() => app.Readout(0, 1).Text == "24.68", 2500, serial: false));
             }
         }
 
@@ -133,6 +139,10 @@ namespace ESMon2026.Tests
             {
                 Func<int, string> pv = j => app.Control<TextBox>(new Point(158 + j * 105, 86)).Text;
                 Assert.True(ctl.SendUntil("M1000,1100,1200,1300,1400,1500", () => pv(0) == "10.00" && pv(5) == "15.00"));
+                // An M message glued to the PS reply keeps every value in its slot.
+                Assert.True(ctl.SendUntil("PS0M3000,3100,3200,3300,3400,3500", () => pv(0) == "30.00" && pv(1) == "31.00" && pv(5) == "35.00"));
+                // A message behind a "PS-1" reply in the same chunk is taken at once.
+                Assert.True(ctl.SendUntil("PS-1 M5000,5100,5200,5300,5400,5500", () => pv(0) == "50.00" && pv(5) == "55.00"));
 
                 app.Click("運転開始");
                 Assert.True(App.Wait(() => F2.IsMatch(app.Readout(0, 0).Text)
