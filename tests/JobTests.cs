@@ -124,10 +124,6 @@ namespace ESMon2026.Tests
             {
                 Assert.True(ctl.SendUntil("M2345", () => app.Readout(0, 1).Text == "23.45"));
                 Assert.True(ctl.SendUntil("U4567", () => app.Readout(1, 1).Text == "45.67"));
-
-                // Bytes still waiting when the once-a-second tick runs are read, not discarded.
-                ctl.Send("M2468");
-                Assert.True(App.Wait(() => app.Readout(0, 1).Text == "24.68", 2500, serial: false));
             }
         }
 
@@ -265,7 +261,9 @@ namespace ESMon2026.Tests
             using (App app = Connected(ctl))
             {
                 app.NewDataFile(path);
-                Assert.True(ctl.SendUntil("A1", () => App.Open<AlarmForm>() != null));
+                // An alarm still waiting when the once-a-second tick runs is read, not discarded.
+                ctl.Send("A1");
+                Assert.True(App.Wait(() => App.Open<AlarmForm>() != null, 2500, serial: false));
                 AlarmForm alarm = App.Open<AlarmForm>();
                 Assert.Contains(alarm.Controls.OfType<Button>(), b => b.Text == "温度上限警報[1]");
 
