@@ -144,7 +144,7 @@ namespace ESMon2026
                 serialPort1.DataReceived += SerialPort1_DataReceived;
                 // This is the only handler for serial errors. It shows a dialog and does nothing
                 // else.
-                serialPort1.ErrorReceived += SerialPort4_ErrorReceived;
+                serialPort1.ErrorReceived += SerialPort1_ErrorReceived;
                 n = 6;
                 secTimer = new MySecTimer(SecClck);
                 secTimer.Start();
@@ -299,9 +299,9 @@ namespace ESMon2026
                 dRCDegLab = new Label();
                 PnlObj.DRCSet_MyLab2(dRCDegLab);
                 Controls.Add(dRCDegLab);
-                // The loop always fills six DRC PV readouts, so Get_PrmCnt must be at least 6 for
-                // these arrays. The horizontal offset is 105 px per column.
-                for (int j = 0; j < 6; j++)
+                // One DRC PV readout per parameter slot, six in all. The horizontal offset is 105 px
+                // per column.
+                for (int j = 0; j < prmCnt; j++)
                 {
                     dRCpvLab[j] = new Label();
                     PnlObj.DRCSet_MyLab0(dRCpvLab[j], 152 + j * 105, j + 1);
@@ -439,7 +439,7 @@ namespace ESMon2026
                     }
                 }
                 // There are 18 slots in every layout. For DRC, slots 12..17 are the 'M' PVs.
-                int my_cnt = 18;
+                int my_cnt = InfoDisp.GrapLineCnt;
                 Val = new int[my_cnt];
                 RcvFlag = new bool[my_cnt];
                 for (int i = 0; i < my_cnt; i++)
@@ -481,7 +481,7 @@ namespace ESMon2026
                 dRCDegLab.Text = "\u2103";
                 dRCDegLab.Enabled = true;
                 dRCDegLab.Visible = true;
-                int my_cnt = 18;
+                int my_cnt = InfoDisp.GrapLineCnt;
                 Val = new int[my_cnt];
                 RcvFlag = new bool[my_cnt];
                 for (int i = 0; i < my_cnt; i++)
@@ -556,10 +556,10 @@ namespace ESMon2026
                 {new funcDelegate(M2_Click_20), new funcDelegate(M2_Click_xx), new funcDelegate(M2_Click_22), new funcDelegate(M2_Click_xx), new funcDelegate(M2_Click_xx), new funcDelegate(M2_Click_xx)},
                 {new funcDelegate(M2_Click_30), new funcDelegate(M2_Click_31), new funcDelegate(M2_Click_xx), new funcDelegate(M2_Click_xx), new funcDelegate(M2_Click_xx), new funcDelegate(M2_Click_xx)}
             };
-            int[] array = new int[2];
-            if (Get_MenuIndex(array, PnlObj.Get_m1Cnt(), PnlObj.Get_m2Cnt(), sender.ToString()))
+            int[] index = new int[2];
+            if (Get_MenuIndex(index, PnlObj.Get_m1Cnt(), PnlObj.Get_m2Cnt(), sender.ToString()))
             {
-                my_f[array[0], array[1]](sender, e);
+                my_f[index[0], index[1]](sender, e);
             }
         }
 
@@ -687,14 +687,14 @@ namespace ESMon2026
                 }
                 base.Text = Get_Title();
                 PnlObj.Change_property(1, menuItem2, myBtn, stat);
-                byte[] array = new byte[2]
+                byte[] cmd = new byte[2]
                 {
                     17,
                     13
                 };
                 try
                 {
-                    serialPort1.Write(array, 0, 2);
+                    serialPort1.Write(cmd, 0, 2);
                     stat.Set_Connect(isConnect: true);
                     PnlObj.Change_property(1, menuItem2, myBtn, stat);
                     buffering = true;
@@ -717,14 +717,14 @@ namespace ESMon2026
         {
             if (stat != null && serialPort1.IsOpen)
             {
-                byte[] array = new byte[2]
+                byte[] cmd = new byte[2]
                 {
                     19,
                     13
                 };
                 try
                 {
-                    serialPort1.Write(array, 0, 2);
+                    serialPort1.Write(cmd, 0, 2);
                 }
                 catch (Exception ex)
                 {
@@ -745,8 +745,7 @@ namespace ESMon2026
                     base.Text = Get_Title();
                     if (CommForm.GetModelType(iniFile.commFormInfo.Get_Unit()) == CommForm.ModelType.DRC2000)
                     {
-                        TextBox[] array2 = dRCpvTxt;
-                        foreach (TextBox textBox in array2)
+                        foreach (TextBox textBox in dRCpvTxt)
                         {
                             textBox.Text = "";
                         }
@@ -754,13 +753,11 @@ namespace ESMon2026
                     }
                     else
                     {
-                        TextBox[] array2 = pvTxt;
-                        foreach (TextBox textBox in array2)
+                        foreach (TextBox textBox in pvTxt)
                         {
                             textBox.Text = "";
                         }
-                        TextBox[] array3 = svTxt;
-                        foreach (TextBox textBox in array3)
+                        foreach (TextBox textBox in svTxt)
                         {
                             textBox.Text = "";
                         }
@@ -786,14 +783,14 @@ namespace ESMon2026
         {
             if (stat != null && serialPort1.IsOpen)
             {
-                byte[] array = new byte[2]
+                byte[] cmd = new byte[2]
                 {
                     82,
                     13
                 };
                 try
                 {
-                    serialPort1.Write(array, 0, 2);
+                    serialPort1.Write(cmd, 0, 2);
                 }
                 catch (Exception ex)
                 {
@@ -809,14 +806,14 @@ namespace ESMon2026
         {
             if (stat != null && serialPort1.IsOpen)
             {
-                byte[] array = new byte[2]
+                byte[] cmd = new byte[2]
                 {
                     87,
                     13
                 };
                 try
                 {
-                    serialPort1.Write(array, 0, 2);
+                    serialPort1.Write(cmd, 0, 2);
                 }
                 catch (Exception ex)
                 {
@@ -910,7 +907,7 @@ namespace ESMon2026
                 if (versionForm == null || versionForm.IsDisposed)
                 {
                     versionForm = new VersionForm(iniFile, stat);
-                    versionForm.FormClosing += Vesion_FormClosing;
+                    versionForm.FormClosing += Version_FormClosing;
                     versionForm.Show();
                     versionForm.ActiveControl = null;
                 }
@@ -1047,47 +1044,47 @@ namespace ESMon2026
 
         private void Comm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            int num;
-            int num2;
+            int my_left;
+            int my_top;
             if (commForm != null)
             {
-                num = commForm.Left;
-                num2 = commForm.Top;
+                my_left = commForm.Left;
+                my_top = commForm.Top;
             }
             else
             {
-                num = IniFile.CommFormInfo.Get_DefLeft();
-                num2 = IniFile.CommFormInfo.Get_DefTop();
+                my_left = IniFile.CommFormInfo.Get_DefLeft();
+                my_top = IniFile.CommFormInfo.Get_DefTop();
             }
             if (iniFile != null)
             {
-                iniFile.commFormInfo.Set_Left(num);
-                iniFile.commFormInfo.Set_Top(num2);
+                iniFile.commFormInfo.Set_Left(my_left);
+                iniFile.commFormInfo.Set_Top(my_top);
             }
         }
 
         private void SettingGrap_FormClosing(object sender, FormClosingEventArgs e)
         {
-            int num;
-            int num2;
+            int my_left;
+            int my_top;
             if (settingGrapForm != null)
             {
-                num = settingGrapForm.Left;
-                num2 = settingGrapForm.Top;
+                my_left = settingGrapForm.Left;
+                my_top = settingGrapForm.Top;
             }
             else
             {
-                num = IniFile.GrapFormInfo.Get_DefLeft();
-                num2 = IniFile.GrapFormInfo.Get_DefTop();
+                my_left = IniFile.GrapFormInfo.Get_DefLeft();
+                my_top = IniFile.GrapFormInfo.Get_DefTop();
             }
             if (iniFile != null)
             {
-                iniFile.grapFormInfo.Set_Left(num);
-                iniFile.grapFormInfo.Set_Top(num2);
+                iniFile.grapFormInfo.Set_Left(my_left);
+                iniFile.grapFormInfo.Set_Top(my_top);
             }
         }
 
-        private void Vesion_FormClosing(object sender, FormClosingEventArgs e)
+        private void Version_FormClosing(object sender, FormClosingEventArgs e)
         {
             int my_left, my_top;
             if (versionForm != null)
@@ -1119,7 +1116,7 @@ namespace ESMon2026
             {
                 my_left = settingForm.Left;
                 my_top = settingForm.Top;
-                Send_SettingVale();
+                Send_SettingValue();
             }
             else
             {
@@ -1193,8 +1190,7 @@ namespace ESMon2026
             }
             else
             {
-                TextBox[] array = svTxt;
-                foreach (TextBox textBox in array)
+                foreach (TextBox textBox in svTxt)
                 {
                     textBox.Text = "";
                 }
@@ -1230,7 +1226,7 @@ namespace ESMon2026
         /// and logged; boxes that do not parse are skipped silently. The buffer is reused for every
         /// send because each one fully rewrites bytes 0..6.
         /// </summary>
-        private void Send_SettingVale()
+        private void Send_SettingValue()
         {
             if (!stat.Get_Connect())
                 return;
@@ -1266,49 +1262,49 @@ namespace ESMon2026
         /// </summary>
         private int Make_SendBuff(int id, float d, byte[] buff)
         {
-            int num = InfoDisp.svPrms[id].CId;
-            float num2;
-            if (InfoDisp.prmRcv[num].frm.Equals("F2"))
+            int cid = InfoDisp.svPrms[id].CId;
+            float fval;
+            if (InfoDisp.prmRcv[cid].frm.Equals("F2"))
             {
-                num2 = d * 100f;
+                fval = d * 100f;
             }
             else
             {
-                num2 = d;
+                fval = d;
             }
-            if (num2 >= 0f)
+            if (fval >= 0f)
             {
-                num2 += 0.5f;
+                fval += 0.5f;
             }
             else
             {
-                num2 -= 0.5f;
+                fval -= 0.5f;
             }
-            int num3 = (int)num2;
+            int ival = (int)fval;
             // The lower bound is -9999 because a sign plus 4 digits must fill the same 5 bytes as
             // D5.
-            if (num3 > 99999)
+            if (ival > 99999)
             {
-                num3 = 99999;
+                ival = 99999;
             }
-            else if (num3 < -9999)
+            else if (ival < -9999)
             {
-                num3 = -9999;
+                ival = -9999;
             }
             string text;
-            // The sign test uses the rounded float, not num3. A tiny negative value such as -0.2
+            // The sign test uses the rounded float, not ival. A tiny negative value such as -0.2
             // rounds to 0, yet still takes the "-" branch and gives "-0000".
-            if (num2 >= 0f)
+            if (fval >= 0f)
             {
-                text = $"{num3:D5}";
+                text = $"{ival:D5}";
             }
             else
             {
-                num3 *= -1;
-                text = "-" + $"{num3:D4}";
+                ival *= -1;
+                text = "-" + $"{ival:D4}";
             }
 
-            buff[0] = (byte)InfoDisp.prmRcv[num].c;
+            buff[0] = (byte)InfoDisp.prmRcv[cid].c;
             for (int i = 0; i < 5; i++)
             {
                 buff[i + 1] = (byte)text[i];
@@ -1337,8 +1333,8 @@ namespace ESMon2026
             }
 
             string text = "";
-            string text2 = "";
-            string text3 = "";
+            string proNo = "";
+            string segNo = "";
             char first;
             // This is the count of parameters the model reports. A run is treated as stopped once
             // more consecutive PV-only messages than this have arrived with no SV message among
@@ -1372,11 +1368,11 @@ namespace ESMon2026
                             var parts = text.Substring(2).Split(',');
                             if (parts.Length >= 1)
                             {
-                                text2 = parts[0].Trim();
+                                proNo = parts[0].Trim();
                                 // A program number of -1 means no program is active. Both boxes
                                 // are cleared, and the separator is drawn only on the first -1 in
                                 // a row, which wasMinusOne tracks.
-                                if (text2 == "-1" || text2.StartsWith("-1"))
+                                if (proNo == "-1" || proNo.StartsWith("-1"))
                                 {
                                     myTxtProNo.Text = "";
                                     myTxtSegNo.Text = "";
@@ -1385,10 +1381,10 @@ namespace ESMon2026
                                     if (wasMinusOne)
                                         continue; // already detected, do nothing
 
-                                    // text3 is still empty here because it is only filled further
+                                    // segNo is still empty here because it is only filled further
                                     // down, so this compares against the segment shown before this
                                     // message.
-                                    if (text3 != currentSegNo || currentProNo != text2)
+                                    if (segNo != currentSegNo || currentProNo != proNo)
                                         drawPict.AddVerticalLine();
 
                                     wasMinusOne = true; // set flag
@@ -1399,7 +1395,7 @@ namespace ESMon2026
                                 // draws a line again.
                                 wasMinusOne = false; // reset flag for normal data
 
-                                if (currentProNo != text2)
+                                if (currentProNo != proNo)
                                 {
                                     drawPict.AddVerticalLine();
                                 }
@@ -1408,10 +1404,10 @@ namespace ESMon2026
                                 // separating CR, for example "PS3,1M250". The part from 'M'
                                 // onward, together with the remaining comma fields, becomes the
                                 // message processed below.
-                                if (text2.Contains("M"))
+                                if (proNo.Contains("M"))
                                 {
                                     // Split into prefix and suffix after "M"
-                                    var split = text2.Split(new[] { 'M' }, 2);
+                                    var split = proNo.Split(new[] { 'M' }, 2);
                                     string left = split[0];
                                     // With "3M12" and parts ["3M12","20","30"], left is "3" and
                                     // text becomes "M12,20,30".
@@ -1422,28 +1418,28 @@ namespace ESMon2026
                                         right += "," + parts[i];
                                     }
 
-                                    text2 = left;
+                                    proNo = left;
                                     text = right;
                                 }
 
                                 // The box is disabled around the write, a pattern also used for
                                 // the other readouts. Text is changed only when it differs, which
                                 // avoids repainting on every message.
-                                if (myTxtProNo != null && !currentProNo.Equals(text2))
+                                if (myTxtProNo != null && !currentProNo.Equals(proNo))
                                 {
                                     myTxtProNo.Enabled = false;
-                                    myTxtProNo.Text = text2;
+                                    myTxtProNo.Text = proNo;
                                     myTxtProNo.Enabled = true;
                                 }
 
-                                // Read Segment number (only if text2 != "0","2" && parts.Length >= 2)
-                                if (text2 != "0" && text2 != "2" && parts.Length >= 2)
+                                // Read Segment number (only if proNo != "0","2" && parts.Length >= 2)
+                                if (proNo != "0" && proNo != "2" && parts.Length >= 2)
                                 {
-                                    text3 = parts[1].Trim();
-                                    if (text3.Contains("M"))
+                                    segNo = parts[1].Trim();
+                                    if (segNo.Contains("M"))
                                     {
                                         // Split into prefix and suffix after "M"
-                                        var split = text3.Split(new[] { 'M' }, 2);
+                                        var split = segNo.Split(new[] { 'M' }, 2);
                                         string left = split[0];
                                         string right = "M" + split[1];
 
@@ -1452,14 +1448,14 @@ namespace ESMon2026
                                             right += "," + parts[i];
                                         }
 
-                                        text3 = left;
+                                        segNo = left;
                                         text = right;
                                     }
 
-                                    if (myTxtSegNo != null && !myTxtSegNo.Text.Equals(text3))
+                                    if (myTxtSegNo != null && !myTxtSegNo.Text.Equals(segNo))
                                     {
                                         myTxtSegNo.Enabled = false;
-                                        myTxtSegNo.Text = text3;
+                                        myTxtSegNo.Text = segNo;
                                         myTxtSegNo.Enabled = true;
                                     }
                                 }
@@ -1470,7 +1466,7 @@ namespace ESMon2026
                             }
 
                             // Graph separation logic
-                            if (text3 != currentSegNo || currentProNo != text2)
+                            if (segNo != currentSegNo || currentProNo != proNo)
                             {
                                 drawPict.AddVerticalLine();
                             }
@@ -1507,7 +1503,7 @@ namespace ESMon2026
                                 // The M values go into Val slots 12..17 in the order those slots
                                 // are flagged as 'M' PVs. Extra values are ignored, and missing
                                 // ones leave their slots unchanged.
-                                for (int i = 12; i < 18; i++)
+                                for (int i = (int)InfoDisp.RcvID.MV1; i < InfoDisp.GrapLineCnt; i++)
                                 {
                                     if (InfoDisp.prmRcv[i].c == 'M' && InfoDisp.prmRcv[i].isPV)
                                         mPvIndices.Add(i);
@@ -1535,7 +1531,7 @@ namespace ESMon2026
 
                                 // 配分後の Val[i] を textBox に反映
                                 // SvPv textbox index を loop して値を反映させる
-                                for (int i = 0; i < 18; i++)
+                                for (int i = 0; i < InfoDisp.GrapLineCnt; i++)
                                 {
                                     // id は M 用として InfoDisp.RcvID に依存しない loop index を使用
                                     int textBoxIdx = InfoDisp.Get_SvPvTextBox_Index(
@@ -1551,7 +1547,7 @@ namespace ESMon2026
                                         if (Val[i] == -999999)
                                         {
                                             // Map val[12..17] onto buffer[0..5]
-                                            int mIdx = i - 12;  // 0..5
+                                            int mIdx = i - (int)InfoDisp.RcvID.MV1;  // 0..5
                                             displayVal = (mIdx >= 0 && mIdx < valueStrings.Length)
                                                             ? valueStrings[mIdx]
                                                             : "";
@@ -1579,16 +1575,16 @@ namespace ESMon2026
                                     Val[idx] = Get_val(text.Substring(1, text.Length - 2), Val[idx]);
                                 }
 
-                                int dbgIdx = InfoDisp.Get_SvPvTextBox_Index(InfoDisp.Get_index(iniFile.commFormInfo.Get_Unit()), id);
-                                if (dbgIdx >= 0)
+                                int textBoxIdx = InfoDisp.Get_SvPvTextBox_Index(InfoDisp.Get_index(iniFile.commFormInfo.Get_Unit()), id);
+                                if (textBoxIdx >= 0)
                                 {
-                                    TextBox ptr = InfoDisp.DRCGetTextBox(first, dRCsvTxt, dRCpvTxt, dbgIdx);
-                                    string tekitou = InfoDisp.Val_to_String(Val[idx], first);
-                                    if (!ptr.Text.Equals(tekitou))
+                                    TextBox tb = InfoDisp.DRCGetTextBox(first, dRCsvTxt, dRCpvTxt, textBoxIdx);
+                                    string valText = InfoDisp.Val_to_String(Val[idx], first);
+                                    if (!tb.Text.Equals(valText))
                                     {
-                                        ptr.Enabled = false;
-                                        ptr.Text = tekitou;
-                                        ptr.Enabled = true;
+                                        tb.Enabled = false;
+                                        tb.Text = valText;
+                                        tb.Enabled = true;
                                     }
                                 }
                             }
@@ -1635,16 +1631,16 @@ namespace ESMon2026
                             // parse keeps the old reading, because Get_val returns the default.
                             Val[idx] = Get_val(text.Substring(1, len - 2), Val[idx]);
 
-                            int dbgIdx = InfoDisp.Get_SvPvTextBox_Index(InfoDisp.Get_index(iniFile.commFormInfo.Get_Unit()), id);
-                            if (dbgIdx >= 0)
+                            int textBoxIdx = InfoDisp.Get_SvPvTextBox_Index(InfoDisp.Get_index(iniFile.commFormInfo.Get_Unit()), id);
+                            if (textBoxIdx >= 0)
                             {
-                                TextBox ptr = InfoDisp.GetTextBox(first, svTxt, pvTxt, dbgIdx);
-                                string tekitou = InfoDisp.Val_to_String(Val[idx], first);
-                                if (!ptr.Text.Equals(tekitou))
+                                TextBox tb = InfoDisp.GetTextBox(first, svTxt, pvTxt, textBoxIdx);
+                                string valText = InfoDisp.Val_to_String(Val[idx], first);
+                                if (!tb.Text.Equals(valText))
                                 {
-                                    ptr.Enabled = false;
-                                    ptr.Text = tekitou;
-                                    ptr.Enabled = true;
+                                    tb.Enabled = false;
+                                    tb.Text = valText;
+                                    tb.Enabled = true;
                                 }
                             }
 
@@ -1722,15 +1718,15 @@ namespace ESMon2026
                 }
                 // Only the first CR is used, so a buffer holding several messages gives them back
                 // one per call, in arrival order.
-                int num = RcvBuff.IndexOf('\r');
-                if (num != -1)
+                int crPos = RcvBuff.IndexOf('\r');
+                if (crPos != -1)
                 {
                     // The CR is included, which is why callers strip the last character with
                     // Length - 2 when they take the payload after the leading ID character.
-                    text = RcvBuff.Substring(0, num + 1);
-                    if (num + 1 < RcvBuff.Length)
+                    text = RcvBuff.Substring(0, crPos + 1);
+                    if (crPos + 1 < RcvBuff.Length)
                     {
-                        RcvBuff = RcvBuff.Substring(num + 1);
+                        RcvBuff = RcvBuff.Substring(crPos + 1);
                     }
                     else
                     {
@@ -1759,7 +1755,7 @@ namespace ESMon2026
             return df;
         }
 
-        private void SerialPort4_ErrorReceived(object sender, EventArgs e)
+        private void SerialPort1_ErrorReceived(object sender, EventArgs e)
         {
             MessageBox.Show("Serial Recve Error!!");
         }
@@ -1848,19 +1844,19 @@ namespace ESMon2026
         /// </summary>
         private void Alarm_Occur(CommForm.ModelType md, string buff, int cnt)
         {
-            string text = buff.Substring(1, cnt);
-            string text2 = FileWriter.Get_AlarmMsg(md, text);
-            if (!text2.Equals(FileWriter.Get_ssNon()))
+            string code = buff.Substring(1, cnt);
+            string msg = FileWriter.Get_AlarmMsg(md, code);
+            if (!msg.Equals(FileWriter.Get_ssNon()))
             {
-                fileWriter.Write_AlarmOccur(md, text2, text);
+                fileWriter.Write_AlarmOccur(md, msg, code);
                 if (alarmForm == null || alarmForm.IsDisposed)
                 {
-                    alarmForm = new AlarmForm(text2, text);
+                    alarmForm = new AlarmForm(msg, code);
                     alarmForm.TopMost = true;
                 }
                 else
                 {
-                    alarmForm.show_msg(text2, text);
+                    alarmForm.show_msg(msg, code);
                 }
                 alarmForm.Show();
             }
@@ -1876,11 +1872,11 @@ namespace ESMon2026
                 fileWriter.Write_AlarmClr();
                 return;
             }
-            string text = buff.Substring(1, cnt);
-            string text2 = FileWriter.Get_AlarmMsg(md, text);
-            if (!text2.Equals(FileWriter.Get_ssNon()))
+            string code = buff.Substring(1, cnt);
+            string msg = FileWriter.Get_AlarmMsg(md, code);
+            if (!msg.Equals(FileWriter.Get_ssNon()))
             {
-                fileWriter.Write_AlarmClr(md, text2, text);
+                fileWriter.Write_AlarmClr(md, msg, code);
             }
         }
 
@@ -2010,9 +2006,9 @@ namespace ESMon2026
 
             public void Start()
             {
-                // Ticks / 10000 converts 100 ns ticks to milliseconds. DateTime.Now follows
-                // wall-clock changes, so a clock jump shifts the catch-up behaviour.
-                lastTime = DateTime.Now.Ticks / 10000L;
+                // DateTime.Now follows wall-clock changes, so a clock jump shifts the catch-up
+                // behaviour.
+                lastTime = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
                 timer.Start();
                 stat = true;
             }
@@ -2030,7 +2026,7 @@ namespace ESMon2026
 
             public void MsecClk(object sender, EventArgs e)
             {
-                if ((DateTime.Now.Ticks / 10000) - lastTime >= Interval)
+                if ((DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond) - lastTime >= Interval)
                 {
                     lastTime += (long)Interval;
                     secEvent(sender, e);
