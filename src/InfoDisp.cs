@@ -122,14 +122,14 @@ namespace ESMon2026
 
         /// <summary>
         /// Returns the first model whose name from CommForm.Get_ModelName equals mdl. The scan
-        /// starts at KCL2000AW and stops once the int value reaches 8. If no name matches, the
-        /// result has int value 8, one past the last row of typDef, prmM, svEna, pvEna and
-        /// dispIndices, so the other lookups here would throw on it.
+        /// starts at KCL2000AW and stops at ModelNum. If no name matches, the result is ModelNum,
+        /// one past the last row of typDef, prmM, svEna, pvEna and dispIndices, so the other
+        /// lookups here would throw on it.
         /// </summary>
         public static CommForm.ModelType Get_index(String mdl)
         {
             CommForm.ModelType index;
-            for (index = CommForm.ModelType.KCL2000AW; (int)index < 8; index++) {
+            for (index = CommForm.ModelType.KCL2000AW; index < CommForm.ModelType.ModelNum; index++) {
                 if (CommForm.Get_ModelName(index).Equals(mdl)) {
                     break;
                 }
@@ -190,77 +190,77 @@ namespace ESMon2026
          */
         public static PrmRcv[] prmRcv = new PrmRcv[] {
             new PrmRcv() {
-                c = (char)'T',      // 識別子
+                c = 'T',      // 識別子
                 isPV = false,       // 計測値無し
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)Sid.Tp].svC,      // スタート色
                 ss = "温度"+"設定値" // 文字列
             },
             new PrmRcv() {
-                c = (char)'M',      // 識別子
+                c = 'M',      // 識別子
                 isPV = true,        // 計測値有り
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)Sid.Tp].pvC,       // スタート色
                 ss = "温度"+"計測値" // 文字列
             },
             new PrmRcv() {
-                c = (char)'L',      // 識別子
+                c = 'L',      // 識別子
                 isPV = false,       // 計測値無し
                 frm = "F0",         // 小数以下無し
                 lc = prmDef[(int)Sid.Lx].svC,      // スタート色
                 ss = "照度"+"設定値" // 文字列
             },
             new PrmRcv() {
-                c = (char)'I',      // 識別子
+                c = 'I',      // 識別子
                 isPV = true,        // 計測値有り
                 frm = "F0",         // 小数以下無し
                 lc = prmDef[(int)Sid.Lx].pvC,       // スタート色
                 ss = "照度"+"計測値" // 文字列
             },
             new PrmRcv() {
-                c = (char)'O',      // 識別子
+                c = 'O',      // 識別子
                 isPV = false,       // 計測値無し
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)Sid.Hm].svC,      // スタート色
                 ss = "湿度"+"設定値" // 文字列
             },
             new PrmRcv() {
-                c = (char)'U',      // 識別子
+                c = 'U',      // 識別子
                 isPV = true,        // 計測値有り
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)Sid.Hm].pvC,       // スタート色
                 ss = "湿度"+"計測値" // 文字列
             },
             new PrmRcv() {
-                c = (char)'V',      // 識別子
+                c = 'V',      // 識別子
                 isPV = true,        // 計測値有り
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)Sid.IUV].pvC,      // スタート色
                 ss = "近紫外線強度"+"計測値" // 文字列
             },
             new PrmRcv() {
-                c = (char)'E',      // 識別子
+                c = 'E',      // 識別子
                 isPV = false,       // 計測値無し
                 frm = "F0",         // 小数以下無し
                 lc = prmDef[(int)Sid.Ilx].svC,      // スタート色
                 ss = "積算照度"+"設定値" // 文字列
             },
             new PrmRcv() {
-                c = (char)'F',      // 識別子
+                c = 'F',      // 識別子
                 isPV = true,        // 計測値有り
                 frm = "F0",         // 小数以下無し
                 lc = prmDef[(int)Sid.Ilx].pvC,      // スタート色
                 ss = "積算照度"+"計測値" // 文字列
             },
             new PrmRcv() {
-                c = (char)'G',      // 識別子
+                c = 'G',      // 識別子
                 isPV = false,       // 計測値無し
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)PrmID.IUV].pvC,      // スタート色
                 ss = "積算紫外線強度"+"設定値" // 文字列
             },
             new PrmRcv() {
-                c = (char)'H',      // 識別子
+                c = 'H',      // 識別子
                 isPV = true,        // 計測値有り
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)PrmID.IUV].svC,      // スタート色
@@ -268,7 +268,7 @@ namespace ESMon2026
             },
             
             new PrmRcv() {// E1, E2, E3, E4, E5, E6
-                c = (char)'T',      // 識別子
+                c = 'T',      // 識別子
                 isPV = false,       // 計測値無し
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)PrmID.Tmp0].svC,      // スタート色
@@ -276,7 +276,7 @@ namespace ESMon2026
             },
 
             new PrmRcv() {// MEASURE
-                c = (char)'M',      // 識別子
+                c = 'M',      // 識別子
                 isPV = true,        // 計測値有り
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)PrmID.Tmp0].pvC,      // スタート色
@@ -284,35 +284,35 @@ namespace ESMon2026
             },
 
             new PrmRcv() {// SAMPLE1
-                c = (char)'M',      // 識別子
+                c = 'M',      // 識別子
                 isPV = true,        // 計測値有り
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)PrmID.Tmp1].pvC,      // スタート色
                 ss = "SAMPLE1" // 文字列
             },
             new PrmRcv() {// SAMPLE2
-                c = (char)'M',      // 識別子
+                c = 'M',      // 識別子
                 isPV = true,        // 計測値有り
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)PrmID.Tmp2].pvC,      // スタート色
                 ss = "SAMPLE2" // 文字列
             },
             new PrmRcv() {// SAMPLE3
-                c = (char)'M',      // 識別子
+                c = 'M',      // 識別子
                 isPV = true,        // 計測値有り
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)PrmID.Tmp3].pvC,      // スタート色
                 ss = "SAMPLE3" // 文字列
             },
             new PrmRcv() {// SAMPLE4
-                c = (char)'M',      // 識別子
+                c = 'M',      // 識別子
                 isPV = true,        // 計測値有り
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)PrmID.Tmp4].pvC,      // スタート色
                 ss = "SAMPLE4" // 文字列
             },
             new PrmRcv() {// SAMPLE5
-                c = (char)'M',      // 識別子
+                c = 'M',      // 識別子
                 isPV = true,        // 計測値有り
                 frm = "F2",         // 小数以下2桁
                 lc = prmDef[(int)PrmID.Tmp5].pvC,      // スタート色
@@ -726,12 +726,12 @@ namespace ESMon2026
         /// </summary>
         public static DispIndex[] dispIndices = new DispIndex[] {
             new  DispIndex() {
-                tt = (int)0, // タイプNo.Q KCL2000Aに対する表示IndexPVのみ
-                mm = (int)0, // タイプNo.Q KCL2000Aに対する表示IndexPVのみ
+                tt = 0, // タイプNo.Q KCL2000Aに対する表示IndexPVのみ
+                mm = 0, // タイプNo.Q KCL2000Aに対する表示IndexPVのみ
                 ll = -1,
                 ii = -1,
-                oo = (int)1,
-                uu = (int)1,
+                oo = 1,
+                uu = 1,
                 vv = -1,
                 ee = -1,
                 ff = -1,
@@ -739,9 +739,9 @@ namespace ESMon2026
                 hh = -1,
             },
             new  DispIndex() {
-                tt = (int)0, // タイプNo.W KCL2000Tに対する表示IndexPVのみ
-                mm = (int)0, // タイプNo.W KCL2000Tに対する表示IndexPVのみ
-                ll = (int)1,
+                tt = 0, // タイプNo.W KCL2000Tに対する表示IndexPVのみ
+                mm = 0, // タイプNo.W KCL2000Tに対する表示IndexPVのみ
+                ll = 1,
                 ii = -1,
                 oo = -1,
                 uu = -1,
@@ -752,12 +752,12 @@ namespace ESMon2026
                 hh = -1,
             },
             new  DispIndex() {
-                tt = (int)0, // タイプNo.A KCL2000AWに対する表示IndexPVのみ
-                mm = (int)0, // タイプNo.A KCL2000AWに対する表示IndexPVのみ
-                ll = (int)2,
+                tt = 0, // タイプNo.A KCL2000AWに対する表示IndexPVのみ
+                mm = 0, // タイプNo.A KCL2000AWに対する表示IndexPVのみ
+                ll = 2,
                 ii = -1,
-                oo = (int)1,
-                uu = (int)1,
+                oo = 1,
+                uu = 1,
                 vv = -1,
                 ee = -1,
                 ff = -1,
@@ -782,8 +782,8 @@ namespace ESMon2026
                 mm = 0, // タイプNo.P KCL2000APに対する表示IndexPVのみ
                 ll = 2,
                 ii = 2,
-                oo = (int)1,
-                uu = (int)1,
+                oo = 1,
+                uu = 1,
                 vv = -1,
                 ee = -1,
                 ff = -1,
@@ -795,13 +795,13 @@ namespace ESMon2026
                 mm = 0, // タイプNo.S KCL2000ASに対する表示IndexPVのみ
                 ll = 2,
                 ii = 2,
-                oo = (int)1,
-                uu = (int)1,
-                vv = (int)4,
-                ee = (int)3,
-                ff = (int)3,
-                gg = (int)5,
-                hh = (int)5,
+                oo = 1,
+                uu = 1,
+                vv = 4,
+                ee = 3,
+                ff = 3,
+                gg = 5,
+                hh = 5,
             },
             new DispIndex() {
                 tt = 0, // タイプNo.V FLI2000Aに対する表示IndexPVのみ
@@ -888,13 +888,13 @@ namespace ESMon2026
             // -1 means the slot is unused for this model, so a placeholder label is shown instead
             // of indexing prmDef.
             if (j < 0) return ("???");
-            return (prmDef[(int)j].ss1);
+            return (prmDef[j].ss1);
         }
         public static string Get_MyLab2String(CommForm.ModelType index, int i)
         {
             int j = Get_PrmIndex(index, i);
             if (j < 0) return ("???");
-            return (prmDef[(int)j].ss2);
+            return (prmDef[j].ss2);
         }
 
         /// <summary>
