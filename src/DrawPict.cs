@@ -156,7 +156,7 @@ namespace ESMon2026
 		public void DisScale_LST2000(int n, IniFile iniFile,Font fnt, Graphics g)
 		{
 			Draw_LxBar(iniFile, fnt, 0, g);
-			Darw_mWBar(iniFile, fnt, 1, g);
+			Draw_mWBar(iniFile, fnt, 1, g);
 			Draw_RhBar(iniFile, fnt, 2, g);
 			Draw_Scale(n, iniFile, fnt, 3, g);
 		}
@@ -195,7 +195,7 @@ namespace ESMon2026
 			Get_SclString(array, max, min, "F0");
 			Draw_Bar(g, fnt, num, array); 
 		}
-		private void Darw_mWBar(IniFile iniFile, Font fnt, int num, Graphics g){
+		private void Draw_mWBar(IniFile iniFile, Font fnt, int num, Graphics g){
 			Draw_BarLab(g, fnt, num, "[mW]");
 			string[] array = new string[11];
 			float max = iniFile.grapFormInfo.Get_UVMax();
@@ -289,7 +289,7 @@ namespace ESMon2026
 		}
 		private void Draw_Scale(int n, IniFile iniFile, Font fnt, int num, Graphics g)
 		{
-			g.DrawString("[℃]", fnt, Brushes.Black, (float)(10 + num * 50), (float)(myGrap.Location.Y - 16));
+			g.DrawString("[℃]", fnt, Brushes.Black, 10 + num * 50, myGrap.Location.Y - 16);
 
 			string[] array = new string[11];
 			float max = iniFile.grapFormInfo.Get_TempMax();
@@ -322,7 +322,7 @@ namespace ESMon2026
 			int t_range = iniFile.grapFormInfo.Get_TRange();
 			int xoTime = timeShift.Get_XoTime();
 			gap = myGrap.Size.Width / 12.0f;
-			int cnt9 = 0;
+			int labelCnt = 0;
 			int y1 = myGrap.Location.Y + myGrap.Size.Height + 10;
 			// The twelve grid columns each span t_range / 12 minutes; a label goes only where that
 			// is a whole minute. Example: t_range 30 puts labels at i = 0, 2, 4, ... 12.
@@ -331,7 +331,7 @@ namespace ESMon2026
 				int t_tmp = i * t_range;
 				if ((t_tmp % 12) == 0)
 				{
-					cnt9++;
+					labelCnt++;
 					int x = (int)(myGrap.Location.X + gap * i + 0.5f);
 					g.DrawString(Get_timeString(t_tmp / 12 + xoTime), fnt,
 						Brushes.Black, x - 14, y1);
@@ -339,7 +339,7 @@ namespace ESMon2026
 			}
 			// When too few columns fall on whole minutes, the end and quarter times are labelled
 			// instead.
-			if (cnt9 <= 2)
+			if (labelCnt <= 2)
 			{
 				int x = myGrap.Location.X + myGrap.Size.Width - 14;
 				g.DrawString(Get_timeString(xoTime + t_range), fnt,
@@ -357,7 +357,7 @@ namespace ESMon2026
 		}
 		private int Get_X(int t, int r){
 			if (r <= 0) { return 0; }
-			float w1 = (float)t / (float)r; 
+			float w1 = (float)t / r; 
 			float w2 = myGrap.Size.Width * w1;
 			int x = (int)(myGrap.Location.X + w2 + 0.5f);
 			return x;
@@ -765,7 +765,6 @@ namespace ESMon2026
 					float tSpan = iniFile.grapFormInfo.Get_TRange() * 60.0f;
 					float width = myGrap.Size.Width;
 					float xp = width / tSpan;
-					int cnt = log.Get_cnt();
 
 					int xo = timeShift.Get_XoTime() * 60;
 
