@@ -1013,7 +1013,7 @@ namespace ESMon2026
                     {
                         settingGrapForm.set_object_Enable(my_md);
                         settingGrapForm.Set_Label(my_md);
-                        settingGrapForm.GetGroupBox(my_md);
+                        settingGrapForm.Set_GroupBox(my_md);
                     }
                     if (my_md != CommForm.ModelType.DRC2000)
                     {

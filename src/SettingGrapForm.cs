@@ -11,7 +11,7 @@ namespace ESMon2026
 	/// </summary>
 	class SettingGrapForm : Form
 	{
-		private string intrLalText = "INTER";
+		private string intrLblText = "INTER";
 
 		/// <summary>
 		/// Refreshイベント
@@ -67,7 +67,7 @@ namespace ESMon2026
 			// form opens empty.
 			if(iniFile == null) return;
 			this.iniFile = iniFile;
-			// The model is read once here. Later calls to GetGroupBox, set_object_Enable and
+			// The model is read once here. Later calls to Set_GroupBox, set_object_Enable and
 			// Set_Label update the labels and enabled states when the device changes.
 			CommForm.ModelType mdl = CommForm.GetModelType(iniFile.commFormInfo.Get_Unit());
 
@@ -143,12 +143,12 @@ namespace ESMon2026
 			dashPen.Dispose();
 			gra.Dispose();
 
-			grapBox.Image = (Image)img;
+			grapBox.Image = img;
 			//=======================
 
 			//====== PV更新時間 ======
 			intrTxt = new TextBox();
-			intrTxt.Name = intrLalText;
+			intrTxt.Name = intrLblText;
 			intrTxt.Size = new Size(40, 14);
 			intrTxt.Location =  new Point(250, 130 + 17);
 			intrTxt.TextAlign = HorizontalAlignment.Center;
@@ -217,7 +217,7 @@ namespace ESMon2026
 		/// <summary>
 		/// 表示装置を変更した際にグループボックスの内容を変更する
 		/// </summary>
-		public void GetGroupBox(CommForm.ModelType mdl)
+		public void Set_GroupBox(CommForm.ModelType mdl)
 		{
 			//その他のモデルは想定温湿度設定器の温湿度を拡張温湿度センサーの温湿度の内容に変更
 			if(mdl != CommForm.ModelType.DRC2000) {
@@ -327,7 +327,7 @@ namespace ESMon2026
 		private bool get_initChecked(int i)
 		{
 			if( CommForm.GetModelType(iniFile.commFormInfo.Get_Unit()) == CommForm.ModelType.DRC2000) {
-				funcGetCheck[] ck2300 = new funcGetCheck[] {
+				funcGetCheck[] ckDRC = new funcGetCheck[] {
 					iniFile.grapFormInfo.Get_TempSV,
 					iniFile.grapFormInfo.Get_DRCTempPV1,
 					iniFile.grapFormInfo.Get_DRCTempPV2,
@@ -337,7 +337,7 @@ namespace ESMon2026
 					iniFile.grapFormInfo.Get_DRCTempPV6};
 				if(i < 0) return false;
 				if(i > 6) return false;
-				return ck2300[i]() > 0;
+				return ckDRC[i]() > 0;
 			}else{
 				funcGetCheck[] ck = new funcGetCheck[] {
 					iniFile.grapFormInfo.Get_TempSV,
@@ -383,7 +383,7 @@ namespace ESMon2026
 		/// Enabled state of the seven plot check boxes, one row per model, indexed the same way as
 		/// limEns.
 		/// </summary>
-		public static ChkEna[] ckhEns = new ChkEna[] {
+		public static ChkEna[] chkEns = new ChkEna[] {
 			new ChkEna(){en0 = true,  en1 = true,  en2 = true,  en3 = true,  en4 = false, en5 = false, en6 = false},
 			new ChkEna(){en0 = true,  en1 = true,  en2 = false, en3 = false, en4 = false, en5 = true,  en6 = false},
 			new ChkEna(){en0 = true,  en1 = true,  en2 = true,  en3 = true,  en4 = false, en5 = true,  en6 = false},
@@ -404,13 +404,13 @@ namespace ESMon2026
 			hthTxt[2].Enabled = lthTxt[2].Enabled = limEns[mn].en2;
 			hthTxt[3].Enabled = lthTxt[3].Enabled = limEns[mn].en3;
 
-			myChk[0].Enabled = ckhEns[mn].en0;
-			myChk[1].Enabled = ckhEns[mn].en1;
-			myChk[2].Enabled = ckhEns[mn].en2;
-			myChk[3].Enabled = ckhEns[mn].en3;
-			myChk[4].Enabled = ckhEns[mn].en4;
-			myChk[5].Enabled = ckhEns[mn].en5;
-			myChk[6].Enabled = ckhEns[mn].en6;
+			myChk[0].Enabled = chkEns[mn].en0;
+			myChk[1].Enabled = chkEns[mn].en1;
+			myChk[2].Enabled = chkEns[mn].en2;
+			myChk[3].Enabled = chkEns[mn].en3;
+			myChk[4].Enabled = chkEns[mn].en4;
+			myChk[5].Enabled = chkEns[mn].en5;
+			myChk[6].Enabled = chkEns[mn].en6;
 		}
 
 		/// <summary>
@@ -729,7 +729,7 @@ namespace ESMon2026
 		private void set_checked(int i)
 		{
 			if( CommForm.GetModelType(iniFile.commFormInfo.Get_Unit()) == CommForm.ModelType.DRC2000) {
-				funcSetCheck[] ck2300 = new funcSetCheck[] {
+				funcSetCheck[] ckDRC = new funcSetCheck[] {
 					iniFile.grapFormInfo.Set_TempSV,
 					iniFile.grapFormInfo.Set_DRCTempPV1,
 					iniFile.grapFormInfo.Set_DRCTempPV2,
@@ -739,7 +739,7 @@ namespace ESMon2026
 					iniFile.grapFormInfo.Set_DRCTempPV6};
 				if(i < 0) return;
 				if(i > 6) return;
-				ck2300[i](myChk[i].Checked? 1: 0);
+				ckDRC[i](myChk[i].Checked? 1: 0);
 			}else{
 				funcSetCheck[] ck = new funcSetCheck[] {
 					iniFile.grapFormInfo.Set_TempSV,
