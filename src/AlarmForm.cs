@@ -67,8 +67,7 @@ namespace ESMon2026
 
 			// The button text is the message followed by the alarm code in brackets, the same
 			// format show_msg uses.
-			dt = msg + "[" + alarm + "]";
-			msgBtn.Text = dt;
+			msgBtn.Text = msg + "[" + alarm + "]";
 
 			this.Controls.Add( msgBtn );
 
@@ -102,8 +101,7 @@ namespace ESMon2026
 		/// </summary>
 		public void show_msg(string msg, string alarm)
 		{
-			string msgstr =  msg + "[" + alarm + "]";
-			msgBtn.Text = msgstr;
+			msgBtn.Text = msg + "[" + alarm + "]";
 		}
 	}
 }

@@ -199,7 +199,7 @@ namespace ESMon2026
 
 
 			System.EventHandler eh = new System.EventHandler(Btn_Click);
-			for(i=0; i<2; i++)
+			for(i=0; i<myBtnCnt; i++)
 			{
 				myBtn[i] = new System.Windows.Forms.Button();
 				myBtn[i].Text = btnText[i];
