@@ -1948,14 +1948,14 @@ namespace ESMon2026
                 return myGrap;
             }
 
-            public void Set_Ena(bool xxx)
+            public void Set_Ena(bool ena)
             {
-                myGrap.Enabled = xxx;
+                myGrap.Enabled = ena;
             }
 
-            public void Set_Visible(bool xxx)
+            public void Set_Visible(bool visible)
             {
-                myGrap.Visible = xxx;
+                myGrap.Visible = visible;
             }
         }
 
