@@ -1814,8 +1814,9 @@ namespace ESMon2026
             if (serialPort1 != null && serialPort1.IsOpen)
             {
                 // Bytes that arrived since the last DataReceived are handed on as DataReceived
-                // does, not discarded.
-                BeginInvoke(new Delegate_RcvDataToText(RcvDataToText), serialPort1.ReadExisting());
+                // does, not discarded; read only when some wait, as a read on a quiet line waits.
+                if (serialPort1.BytesToRead > 0)
+                    BeginInvoke(new Delegate_RcvDataToText(RcvDataToText), serialPort1.ReadExisting());
                 serialPort1.DiscardOutBuffer();
             }
         }

@@ -198,6 +198,13 @@ namespace ESMon2026.Tests
             return false;
         }
 
+        /// <summary>Stops the controller's process for ms, so the line goes quiet, then lets it go on.</summary>
+        public void Silence(int ms)
+        {
+            Process.Start("kill", "-STOP " + proc.Id).WaitForExit();
+            new Thread(() => { Thread.Sleep(ms); Process.Start("kill", "-CONT " + proc.Id).WaitForExit(); }) { IsBackground = true }.Start();
+        }
+
         public int Mark() { lock (received) return received.Count; }
 
         /// <summary>Whether the controller received cmd after mark, pumping the program meanwhile.</summary>

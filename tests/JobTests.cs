@@ -107,6 +107,11 @@ namespace ESMon2026.Tests
                 Assert.EndsWith(":通信中]", app.Form.Text);
                 Assert.True(App.Wait(() => F2.IsMatch(app.Readout(0, 1).Text)));
 
+                // A silent controller: the time-out shows while the window runs on, 通信中 once data is back.
+                ctl.Silence(14000);
+                Assert.True(App.Wait(() => app.Form.Text.EndsWith(":受信タイムアウト]"), 13000));
+                Assert.True(App.Wait(() => app.Form.Text.EndsWith(":通信中]"), 6000));
+
                 mark = ctl.Mark();
                 app.Menu("通信停止(S)");
                 Assert.True(ctl.Received(mark, "XOFF"));
